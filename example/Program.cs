@@ -14,7 +14,7 @@ public static class Program
                 Play(line);
             }
             catch (Exception e) {
-                Console.WriteLine("? " + (e.InnerException ?? e).Message);
+                Console.WriteLine("? " + line + ": " + (e.InnerException ?? e).Message);
             }
             Console.WriteLine(State());
         }

@@ -49,7 +49,7 @@ namespace UnityEngine
         public T GetComponent<T>() where T : class => components.OfType<T>().FirstOrDefault();
 
         // 查找激活的物体；"父/子" 按层级路径查找
-        public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.activeInHierarchy && Matches(o.transform, name));
+        public static GameObject Find(string name) => Engine.Shown.FirstOrDefault(o => Matches(o.transform, name));
         static bool Matches(Transform t, string path) {
             int i = path.LastIndexOf('/');
             if (i < 0) return t.name == path;
@@ -104,7 +104,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour {
         public float fieldOfView = 60;
-        public static Camera main => Engine.objects.Where(o => o.activeInHierarchy && o.tag == "MainCamera")
+        public static Camera main => Engine.Shown.Where(o => o.tag == "MainCamera")
             .Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
         // 正交的 UI 摄像机：屏幕坐标即世界坐标
         public Ray ScreenPointToRay(Vector3 pos) => new Ray { origin = transform.position + pos };
@@ -128,7 +128,7 @@ namespace UnityEngine
         // 沿 z 轴射出：命中屏幕点下方激活的盒子碰撞体
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) {
             hit = new RaycastHit {
-                collider = Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<BoxCollider>())
+                collider = Engine.Shown.SelectMany(o => o.components.OfType<BoxCollider>())
                     .FirstOrDefault(b => b.enabled && Inside(ray.origin.x, b.transform.position.x + b.center.x, b.size.x)
                         && Inside(ray.origin.y, b.transform.position.y + b.center.y, b.size.y))
             };

@@ -279,12 +279,13 @@ public class GameManager : MonoBehaviour {
                 bigMyship.transform.GetComponent<RadarSystem>().enabled = false;
                 bigMyship.transform.GetComponent<DestroyShip>().enabled = true;
             }
-            if (Time.timeScale < 0.1f)
+            if (Time.timeScale < 0.1f && admobflag)
             {
                 Time.timeScale = 0;
                 missionFail.SetActive(true);
                 ADController.instance.ShowChaPing();
                 Debug.Log("失败");
+                admobflag = false;
                 if (GlobalScripts.GlobalInfo.isSound) {
                     Lisenter.transform.position = mainNGUIcamera.transform.position;
                 }
@@ -309,12 +310,13 @@ public class GameManager : MonoBehaviour {
             {
                 bigMyship.transform.GetComponent<RadarSystem>().enabled = false;
             }
-            if (Time.timeScale < 0.1f)
+            if (Time.timeScale < 0.1f && admobflag)
             {
                 Time.timeScale = 0;
                 missionFail.SetActive(true);
                 ADController.instance.ShowChaPing();
                 Debug.Log("失败");
+                admobflag = false;
                 if (GlobalScripts.GlobalInfo.isSound)
                 {
                     Lisenter.transform.position = mainNGUIcamera.transform.position;

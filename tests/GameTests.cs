@@ -241,12 +241,13 @@ public class GameTests
     [InlineData(true)]
     [InlineData(false)]
     public void LoseOnDamageOrTime(bool damage) {
-        Battle(1, "Skip", damage ? "hit 1" : "wait 90", "wait 1");
+        Battle(1, "Skip", "CameraTrans", damage ? "hit 1" : "wait 90", "wait 1");
         Assert.False(Shown("missionFail"));
         Assert.True(Time.timeScale < 1);
         Play("wait 2");
         Assert.True(Shown("missionFail"));
         Assert.Equal(0, Time.timeScale);
+        Assert.Equal(1, log.ToString().Split("失败").Length - 1);
         Assert.Equal(damage, Gm.smallMyship.GetComponent<DestroyShip>().enabled);
         Assert.Equal(!damage, Gm.smallMyship.activeSelf);
     }

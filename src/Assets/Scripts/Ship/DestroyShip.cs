@@ -6,6 +6,8 @@ public class DestroyShip : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        //俯视角时主摄像机挂在船下，先把它留在场景里
+        Camera.main.transform.parent = null;
         gameObject.SetActive(false);
     }
 }

@@ -21,7 +21,7 @@ public class GameManager : MonoBehaviour {
     public GameObject pauseMenu;
 
     private bool isshell;
-    private bool isshell1;
+    private bool isMultishellLoaded;
     //大船电磁炮显示
     public GameObject slight;
     //电磁炮显示曲线度
@@ -187,12 +187,12 @@ public class GameManager : MonoBehaviour {
                 isshell = true;
             }
         }
-        if (!isshell1) {
+        if (!isMultishellLoaded) {
             //装弹时间
             multifirebutton.fillAmount = multifirebutton.fillAmount - 0.006f;
             if (multifirebutton.fillAmount <= 0) {
                 multifirebutton.fillAmount = 0;
-                isshell1 = true;
+                isMultishellLoaded = true;
             }
         }
 
@@ -388,10 +388,10 @@ public class GameManager : MonoBehaviour {
     //多管炮火力发射
     public void MultiTankShoot()
     {
-        if (isshell1) {
+        if (isMultishellLoaded) {
             GlobalScripts.GlobalInfo.isMultishell = true;
             GlobalScripts.GlobalInfo.isStartlauch = true;
-            isshell1 = false;
+            isMultishellLoaded = false;
             multifirebutton.fillAmount = 1;
         }
     }
